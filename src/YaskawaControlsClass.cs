@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.IO;
 using System.Threading;
 using System.EnterpriseServices;
 
@@ -312,6 +313,15 @@ namespace DorreNo
        
         public void xBaseRecordMessage(string vis_Message, string vis_FileNameLocation)
         {
+            // Appends the message as one line to the file.
+            try
+            {
+                File.AppendAllText(vis_FileNameLocation, vis_Message + Environment.NewLine);
+            }
+            catch (Exception e)
+            {
+                xBaseShowMessage(e.Message, "xBaseRecordMessage");
+            }
         }
         
         /// <summary>
@@ -1426,8 +1436,9 @@ namespace DorreNo
                     {
                         vguser_Modbus.ReadInputRegister(vgi_WriteId, Convert.ToUInt16(vii_IntegerRegisterOffset), (ushort)vii_NumberOfWords, ref vaibyt_ReturnSerializedValue, 1);
                     }
-                    catch (Exception)
+                    catch (Exception e)
                     {
+                        exceptionMessage = e.Message;
                         xBaseShowMessage(exceptionMessage, "xModbusReadInteger - vguser_Modbus.ReadInputRegister1");
                     }
 
