@@ -298,8 +298,11 @@ namespace DorreNo
             Assert.Equal(1, xLinesWith("function 16 at 64: 8080 0000"));
             Assert.Equal(0x80, xHeldInteger(64));
 
+            // The error bit ends the wait long before its 15 s budget.
             vgu_Controller.vpai_InputRegisters[64] = 4096;
+            DateTime vd_Start = DateTime.Now;
             Assert.False(vgu_Controls.xWriteMotionSetDirectionBit(1, false));
+            Assert.True(DateTime.Now.Subtract(vd_Start).TotalSeconds < 5);
             Assert.Equal(0, xHeldInteger(64));
         }
 
