@@ -83,7 +83,7 @@ namespace DorreNo
         /// </summary>
         public void ReadInputRegister(ushort vii_ID, ushort vii_Address, ushort vii_Count, ref byte[] vraby_Values, byte viy_Unit)
         {
-            vraby_Values = xSendRequest(vii_ID, 4, xReadRequest(vii_Address, vii_Count), viy_Unit);
+            vraby_Values = xSendRequest(vii_ID, 4, xWordRequest(vii_Address, vii_Count), viy_Unit);
         }
 
         /// <summary>
@@ -91,10 +91,7 @@ namespace DorreNo
         /// </summary>
         public void WriteSingleCoils(ushort vii_ID, ushort vii_Address, bool vib_Value, ref byte[] vraby_Result)
         {
-            byte[] vaby_Request = new byte[5];
-            xSetWord(vaby_Request, 1, vii_Address);
-            xSetWord(vaby_Request, 3, vib_Value ? 0xFF00 : 0);
-            vraby_Result = xSendRequest(vii_ID, 5, vaby_Request, 1);
+            vraby_Result = xSendRequest(vii_ID, 5, xWordRequest(vii_Address, vib_Value ? 0xFF00 : 0), 1);
         }
 
         /// <summary>
@@ -102,14 +99,17 @@ namespace DorreNo
         /// </summary>
         public void ReadCoils(ushort vii_ID, ushort vii_Address, ushort vii_Count, ref byte[] vraby_Values, byte viy_Unit)
         {
-            vraby_Values = xSendRequest(vii_ID, 1, xReadRequest(vii_Address, vii_Count), viy_Unit);
+            vraby_Values = xSendRequest(vii_ID, 1, xWordRequest(vii_Address, vii_Count), viy_Unit);
         }
 
-        private byte[] xReadRequest(ushort vii_Address, ushort vii_Count)
+        /// <summary>
+        /// A request of an address and one word: the count of a read, or a coil's value.
+        /// </summary>
+        private byte[] xWordRequest(ushort vii_Address, int vii_Word)
         {
             byte[] vaby_Request = new byte[5];
             xSetWord(vaby_Request, 1, vii_Address);
-            xSetWord(vaby_Request, 3, vii_Count);
+            xSetWord(vaby_Request, 3, vii_Word);
             return vaby_Request;
         }
 
