@@ -562,7 +562,7 @@ namespace DorreNo
         public bool xWriteMotionMaxError(int vii_AxisNumber, int vii_MaxError)
         {
             // 7100 does not have max error concept
-            return vgb_ReturnBoolean;
+            return true;
         }
 
         // Set Velocity values ------------------------
@@ -730,8 +730,9 @@ namespace DorreNo
                 while ((vb_retval == false) && (o_Timeout.CompareTo(System.DateTime.Now) > 0))
                 {
                     Thread.Sleep(10);
-                    // Moving is bit 1, mask 2.
-                    vb_retval = (xReadMotionStatus(vii_AxisNumber) & (int)Math.Pow(2, (int)eeReadMotionStatusFeedback.vob_Moving)) > 0;
+                    // Moving is bit 1, mask 2. A status that could not be read (negative) is not
+                    // Moving.
+                    vb_retval = (Math.Max(xReadMotionStatus(vii_AxisNumber), 0) & (int)Math.Pow(2, (int)eeReadMotionStatusFeedback.vob_Moving)) > 0;
                 }
 
                 // Cleared whether or not the move started, leaving the bit low for the next call.
@@ -803,7 +804,7 @@ namespace DorreNo
                 while ((vb_retval == false) && (o_Timeout.CompareTo(System.DateTime.Now) > 0))
                 {
                     Thread.Sleep(10);
-                    vb_retval = (xReadMotionStatus(vii_AxisNumber) & (int)Math.Pow(2, (int)eeReadMotionStatusFeedback.vob_Moving)) > 0;
+                    vb_retval = (Math.Max(xReadMotionStatus(vii_AxisNumber), 0) & (int)Math.Pow(2, (int)eeReadMotionStatusFeedback.vob_Moving)) > 0;
                 }
 
                 xWriteTrigger(xBaseGetControllerAxisNumber(vii_AxisNumber), (int)eeWriteBitsOffset.vib_TriggerMoveRelative, false);
@@ -1414,9 +1415,9 @@ namespace DorreNo
         {
             
             
-            // Negative returns are failure codes: -1 for no buffer, -2 for a failure while
-            // converting, -3 for an outer failure. xWriteMotionSetDirectionBit treats any negative
-            // result as an unread status.
+            // Negative returns are failure codes: -1 for a failed read or no buffer, -2 for a
+            // failure while converting, -3 for an outer failure. xWriteMotionSetDirectionBit and
+            // the move waits treat any negative result as an unread status.
             int broken = 1;
             try
             {
@@ -1440,6 +1441,7 @@ namespace DorreNo
                     {
                         exceptionMessage = e.Message;
                         xBaseShowMessage(exceptionMessage, "xModbusReadInteger - vguser_Modbus.ReadInputRegister1");
+                        return -1;
                     }
 
                     broken = 6;
@@ -1520,6 +1522,7 @@ namespace DorreNo
                 catch (Exception e)
                 {
                     xBaseShowMessage(e.Message, "xModbusReadInteger - vguser_Modbus.ReadInputRegister");
+                    return -1;
                 }
                         
                 // Switch the bytes here depending on the way our PLCs work.
@@ -1595,8 +1598,9 @@ namespace DorreNo
         /// <returns>0 or 1</returns>
         public bool xModbusReadBool(int vii_IntegerRegisterOffset, int vii_WhichBit)
         {
-            // vii_WhichBit is used as a mask, not a bit index: pass 4 to test bit 2.
-            return ((xModbusReadInteger(vii_IntegerRegisterOffset, 1) & vii_WhichBit) > 0);
+            // vii_WhichBit is used as a mask, not a bit index: pass 4 to test bit 2. A failed read
+            // (negative) is false.
+            return ((Math.Max(xModbusReadInteger(vii_IntegerRegisterOffset, 1), 0) & vii_WhichBit) > 0);
         }
 
         #endregion Modbus Helper Functions

@@ -377,7 +377,7 @@ namespace DorreNo
             vgu_Controls.xModbusDisconnect();
             Assert.False(vgu_Controls.xWriteMotionSetAbsolutePosition(1, 1f));
             Assert.Equal("YaskawaController - xModbusSetReal - Master - not connected", vgu_Controls.xBaseReadDLLError());
-            Assert.Equal(0, vgu_Controls.xReadMotionErrorCode(1));
+            Assert.Equal(-1, vgu_Controls.xReadMotionErrorCode(1));
             Assert.Equal("xModbusReadInteger - vguser_Modbus.ReadInputRegister1 - Master - not connected", vgu_Controls.xBaseReadDLLError());
 
             Assert.True(vgu_Controls.xWriteSetIPAddress("127.0.0.1"));
