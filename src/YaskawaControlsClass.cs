@@ -1081,7 +1081,7 @@ namespace DorreNo
                     // Get the status word
                     int vi_StatusWord = xReadMotionStatus(vii_AxisNumber);
 
-                    broken = 0xB;
+                    broken = 11;
 
                     // Don't continue if we could not read the status word, try again
                     if (vi_StatusWord >= 0)
