@@ -1122,8 +1122,7 @@ namespace DorreNo
             try
             {
                 byte[] byt_Feedback = new byte[4];
-                var i_UnsignedOffset = (ushort)vii_BitOffset;
-                vguser_Modbus.WriteSingleCoils(vgi_WriteId, i_UnsignedOffset, vib_Value, ref byt_Feedback);
+                vguser_Modbus.WriteSingleCoils(vgi_WriteId, (ushort)vii_BitOffset, vib_Value, ref byt_Feedback);
                 // True whenever the call did not throw.
                 vb_ReturnBool = true;
 
@@ -1428,8 +1427,6 @@ namespace DorreNo
                 byte[] vaibyt_ReturnSerializedValue = new byte[NumberOfBytes];
                 broken = 4;
 
-                var exceptionMessage = "";
-
                 try
                 {
                     broken = 5;
@@ -1439,8 +1436,7 @@ namespace DorreNo
                     }
                     catch (Exception e)
                     {
-                        exceptionMessage = e.Message;
-                        xBaseShowMessage(exceptionMessage, "xModbusReadInteger - vguser_Modbus.ReadInputRegister1");
+                        xBaseShowMessage(e.Message, "xModbusReadInteger - vguser_Modbus.ReadInputRegister1");
                         return -1;
                     }
 
