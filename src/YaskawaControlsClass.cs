@@ -863,11 +863,11 @@ namespace DorreNo
         /// </summary>
         private bool xWriteTriggerMulti(string vis_AxisToTrigger, int vii_Offset, bool vib_TriggerState)
         {
-            int vi_TriggerSetState = 0;
+            int vi_TriggerSetState = (int)eeTriggerFunctionality.off;
             
             if (vib_TriggerState == true)
             {
-                vi_TriggerSetState = 1;
+                vi_TriggerSetState = (int)eeTriggerFunctionality.on;
             }
             return xWriteTriggerMulti(vis_AxisToTrigger, vii_Offset, vi_TriggerSetState);
         }
@@ -897,11 +897,11 @@ namespace DorreNo
         {
             lock (vpu_Lock)
             {
-                int viv_TriggerState = 0;
+                int viv_TriggerState = (int)eeTriggerFunctionality.off;
             
                 if (vib_TriggerState == true)
                 {
-                    viv_TriggerState = 1;
+                    viv_TriggerState = (int)eeTriggerFunctionality.on;
                 }
 
                 return xWriteTrigger(vii_AxisNumber, vii_Offset, viv_TriggerState);
@@ -936,11 +936,11 @@ namespace DorreNo
                 
                 if (vgb_UseCoils)
                 {
-                    vb_Result = xModbusSetCoil((vii_TriggerFunctionality != 0), vii_AxisNumber, vii_Offset);
+                    vb_Result = xModbusSetCoil((vii_TriggerFunctionality != (int)eeTriggerFunctionality.off), vii_AxisNumber, vii_Offset);
                 }
                 else
                 {
-                    vb_Result = xModbusSetBool((vii_TriggerFunctionality != 0), vii_AxisNumber, vii_Offset);
+                    vb_Result = xModbusSetBool((vii_TriggerFunctionality != (int)eeTriggerFunctionality.off), vii_AxisNumber, vii_Offset);
                 }
 
                 // Disable the proper variables
@@ -1047,7 +1047,7 @@ namespace DorreNo
                 if (vb_Result)
                 {
                     broken = 4;
-                    xWriteTrigger(xBaseGetControllerAxisNumber(vii_AxisNumber), (int)eeWriteBitsOffset.vib_TriggerDirectionBitSet, 0);
+                    xWriteTrigger(xBaseGetControllerAxisNumber(vii_AxisNumber), (int)eeWriteBitsOffset.vib_TriggerDirectionBitSet, (int)eeTriggerFunctionality.off);
                     broken = 5;
                     Thread.Sleep(40);
                 }
@@ -1055,7 +1055,7 @@ namespace DorreNo
                 broken = 6;
 
                 // Write the trigger now
-                xWriteTrigger(xBaseGetControllerAxisNumber(vii_AxisNumber), (int)eeWriteBitsOffset.vib_TriggerDirectionBitSet, 1);
+                xWriteTrigger(xBaseGetControllerAxisNumber(vii_AxisNumber), (int)eeWriteBitsOffset.vib_TriggerDirectionBitSet, (int)eeTriggerFunctionality.on);
 
                 broken = 7;
 
@@ -1103,7 +1103,7 @@ namespace DorreNo
             }
             
             // Reset the trip bit
-            xWriteTrigger(xBaseGetControllerAxisNumber(vii_AxisNumber), (int)eeWriteBitsOffset.vib_TriggerDirectionBitSet, 0);
+            xWriteTrigger(xBaseGetControllerAxisNumber(vii_AxisNumber), (int)eeWriteBitsOffset.vib_TriggerDirectionBitSet, (int)eeTriggerFunctionality.off);
 
             return vb_ReturnValue;
         }
