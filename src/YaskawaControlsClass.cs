@@ -897,14 +897,14 @@ namespace DorreNo
         {
             lock (vpu_Lock)
             {
-                int viv_TriggerState = (int)eeTriggerFunctionality.off;
+                int vi_TriggerState = (int)eeTriggerFunctionality.off;
             
                 if (vib_TriggerState == true)
                 {
-                    viv_TriggerState = (int)eeTriggerFunctionality.on;
+                    vi_TriggerState = (int)eeTriggerFunctionality.on;
                 }
 
-                return xWriteTrigger(vii_AxisNumber, vii_Offset, viv_TriggerState);
+                return xWriteTrigger(vii_AxisNumber, vii_Offset, vi_TriggerState);
             }
         }
 
@@ -1255,22 +1255,22 @@ namespace DorreNo
                 int broken = 1;
                 try
                 {
-                    int viy_RegisterBits = vgci_InitialOffset;
+                    int vi_StatusRegister = vgci_InitialOffset;
                     broken = 2;
 
-                    viy_RegisterBits += (xBaseGetControllerAxisNumber(vii_AxisNumber) * vgci_OffsetPerAxis);
+                    vi_StatusRegister += (xBaseGetControllerAxisNumber(vii_AxisNumber) * vgci_OffsetPerAxis);
                     broken = 3;
 
-                    viy_RegisterBits += (int) eeReadRegisterAxisOffset.voi_StatusBits;
+                    vi_StatusRegister += (int) eeReadRegisterAxisOffset.voi_StatusBits;
                     broken = 4;
                     // Requests two words, but only the first register forms the value.
-                    retval = xModbusReadInteger(viy_RegisterBits, 2);
+                    retval = xModbusReadInteger(vi_StatusRegister, 2);
                     broken = 5;
                     // If the status word was out of range reread it
                     if ((retval < 0) || (retval > vgci_HighestPossibleStatusValue))
                     {
                         // One reread only; its result is returned even if still out of range.
-                        retval = xModbusReadInteger(viy_RegisterBits, 2);
+                        retval = xModbusReadInteger(vi_StatusRegister, 2);
                     }
                 }
                 catch (Exception e)
